@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class Rotate : MonoBehaviour {
+	
+	private Vector3 angle;
+	
+	void Start(){
+		angle = transform.eulerAngles;
+	}
+	
+	void Update () {
+	 	// Spins about Y at 100 degrees per second, independent of frame rate.
+	 	angle.y += Time.deltaTime * 100.0f;
+		transform.eulerAngles = angle; 
+	}
+}
