@@ -65,11 +65,9 @@ public class AR01_LanguageController : MonoBehaviour {
 
 
 		// Chinese TW, HK
-		else if(Application.systemLanguage == SystemLanguage.Chinese && country == "TW" 
-		        || country == "HK")
+		else if(Application.systemLanguage == SystemLanguage.Chinese && (country == "TW" || country == "HK"))
 		{
-			// && binds tighter than ||, so country "HK" picks these sprites under any system
-			// language, ahead of every later branch; Chinese needs "TW".
+			// Chinese with TW or HK; other languages with these codes go on to the later branches.
 			explore.spriteName = "exploreAtom_TW";
 			split.spriteName = "splitAtom_TW";
 			hydrogen.spriteName = "hydrogen_TW";

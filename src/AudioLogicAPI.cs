@@ -772,7 +772,7 @@ public partial class AudioLogic : IZSingleton<AudioLogic>
             audioObj.onPlayEnd += ReleaseObject;
             // The list is chosen by play state, so a player added while still playing is released
             // into free when it ends.
-            if (audioObj.State != AudioObj.PlayState.Stopped)
+            if (audioObj.State != AudioState.none)
             {
                 this.used.Add(audioObj);
             }
@@ -797,7 +797,7 @@ public partial class AudioLogic : IZSingleton<AudioLogic>
     {
         // The list is chosen from the current state, so a player must be removed while its state
         // still matches the list it is in.
-        if (audioObj.State != AudioObj.PlayState.Stopped)
+        if (audioObj.State != AudioState.none)
         {
             this.used.Remove(audioObj);
         }

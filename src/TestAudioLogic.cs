@@ -135,7 +135,7 @@ private int fxID_IsPlaying;
 //=============================================================================
 		y+=50;
 		if(GUI.Button(new Rect(0,y,100,50),"StopAllAudio") ) {
-			AudioLogic.StopAllAudio();
+			AudioLogic.StopAllAudio(false);
 		}
 
 //=======================================RIGHT SIDE=============================	
@@ -178,7 +178,7 @@ private int fxID_IsPlaying;
 		}
 		y+=60;
 		if(GUI.Button(new Rect(x,y,220,30),"Play playlist Testlist") ) {
-			AudioLogic.Play("Testlist");
+			AudioLogic.Play("Testlist",0f,false);
 		}
 		y+=30;
 		if(GUI.Button(new Rect(x,y,220,30),"Stop playlist Testlist") ) {

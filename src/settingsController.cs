@@ -51,7 +51,7 @@ public class settingsController : MonoBehaviour
 	{
 		gui.camera.enabled = false;
 		
-		Application.CaptureScreenshot("iScience");
+		Application.CaptureScreenshot("iScience.png");
 		
 		// The capture is written later, so the GUI stays off 2.5 s and the save waits another
 		// second.
