@@ -1,8 +1,9 @@
 // Stand-in for Prime31's EtceteraAndroid plug-in: the device's dialogs. Each call prints what the
-// device would show; a host sees whether the progress dialog is up and presses an alert's button
-// by its title. Images "saved to the gallery" are copied into a Gallery folder under
-// persistentDataPath.
+// device would show and keeps it in `shown`; a host sees whether the progress dialog is up and
+// presses an alert's button by its title. Images "saved to the gallery" are copied into a Gallery
+// folder under persistentDataPath.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 
@@ -13,30 +14,32 @@ namespace Prime31
 		public static bool isProgressDialogShowing { get; private set; }
 		/// <summary>The buttons of the alert on screen, or null.</summary>
 		public static string[] alertButtons { get; private set; }
+		/// <summary>What the device has shown, in order.</summary>
+		public static readonly List<string> shown = new List<string>();
 		public static string galleryPath { get { return Path.Combine(Application.persistentDataPath, "Gallery"); } }
 
 		public static void showProgressDialog(string title, string message)
 		{
 			isProgressDialogShowing = true;
-			Console.WriteLine("[device] progress dialog shown " + title + message);
+			Show("progress dialog shown " + title + message);
 		}
 
 		public static void hideProgressDialog()
 		{
-			if (isProgressDialogShowing) Console.WriteLine("[device] progress dialog hidden");
+			if (isProgressDialogShowing) Show("progress dialog hidden");
 			isProgressDialogShowing = false;
 		}
 
 		public static void showAlert(string title, string message, string positiveButton)
 		{
 			alertButtons = new[] { positiveButton };
-			Console.WriteLine("[device] alert \"" + title + "\": " + message + " [" + positiveButton + "]");
+			Show("alert \"" + title + "\": " + message + " [" + positiveButton + "]");
 		}
 
 		public static void showAlert(string title, string message, string positiveButton, string negativeButton)
 		{
 			alertButtons = new[] { positiveButton, negativeButton };
-			Console.WriteLine("[device] alert \"" + title + "\": " + message + " [" + positiveButton + "] [" + negativeButton + "]");
+			Show("alert \"" + title + "\": " + message + " [" + positiveButton + "] [" + negativeButton + "]");
 		}
 
 		/// <summary>The user presses the alert's button with that title.</summary>
@@ -52,18 +55,26 @@ namespace Prime31
 		{
 			if (!File.Exists(pathToPhoto)) return false;
 			Directory.CreateDirectory(galleryPath);
-			File.Copy(pathToPhoto, Path.Combine(galleryPath, title + ".png"), true);
-			Console.WriteLine("[device] saved to gallery: " + title);
+			string name = title.Replace('/', '-');
+			File.Copy(pathToPhoto, Path.Combine(galleryPath, name.EndsWith(".png") ? name : name + ".png"), true);
+			Show("saved to gallery: " + title);
 			return true;
 		}
 
 		public static void showEmailComposer(string toAddress, string subject, string text, bool isHTML, string attachmentFilePath)
 		{
-			Console.WriteLine("[device] e-mail to \"" + toAddress + "\" subject \"" + subject + "\": " + text + " attachment " + attachmentFilePath);
+			Show("e-mail to \"" + toAddress + "\" subject \"" + subject + "\": " + text + " attachment " + attachmentFilePath);
+		}
+
+		static void Show(string text)
+		{
+			shown.Add(text);
+			Console.WriteLine("[device] " + text);
 		}
 
 		internal static void Reset()
 		{
+			shown.Clear();
 			isProgressDialogShowing = false;
 			alertButtons = null;
 		}
