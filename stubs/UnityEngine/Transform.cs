@@ -64,7 +64,12 @@ namespace UnityEngine
 		public Quaternion rotation
 		{
 			get { return _parent == null ? localRotation : _parent.rotation * localRotation; }
-			set { localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value; }
+			set
+			{
+				// The engine normalises what it is given: a zero quaternion becomes identity.
+				if (value.x == 0f && value.y == 0f && value.z == 0f && value.w == 0f) value = Quaternion.identity;
+				localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value;
+			}
 		}
 
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
