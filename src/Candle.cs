@@ -19,6 +19,6 @@ public class Candle : MonoBehaviour {
 		newEulers = originalEulers;
 		newEulers.x = (Random.Range(-amount, amount)) + originalEulers.x;
 		newEulers.z = (Random.Range(-amount, amount)) + originalEulers.z;
-		transform.eulerAngles =  newEulers + originalEulers;
+		transform.eulerAngles =  newEulers;
 	}
 }

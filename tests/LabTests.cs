@@ -471,6 +471,7 @@ public class LabTests : EngineTest
 	{
 		MainCamera();
 		var candle = Make<Candle>("Candle");
+		candle.transform.eulerAngles = new Vector3(0, 90, 0);
 		var flame = Make<Light>("Flame");
 		var flicker = flame.gameObject.AddComponent<CandleLight>();
 		flicker.flickerSpeed = 2;
@@ -486,7 +487,7 @@ public class LabTests : EngineTest
 			Vector3 e = candle.transform.eulerAngles;
 			Assert.InRange(Signed(e.x), -5f, 5f);
 			Assert.InRange(Signed(e.z), -5f, 5f);
-			Assert.Equal(0f, Signed(e.y), 3);
+			Assert.Equal(90f, e.y, 3);
 			Assert.InRange(flame.intensity, 0f, 2f);
 			seen.Add(e.x);
 			seen.Add(flame.intensity);
