@@ -283,8 +283,8 @@ public class AudioObj : MonoBehaviour
 
 	public void SetAudioSource(AudioSet audioSet)
 	{
-		this.defaultVolume = audioSet.volume;
 		this.channel = audioSet.channel;
+		this.defaultVolume = audioSet.volume;
 		// Loop comes from tempLoop, not the AudioSet, so Play sets tempLoop before assigning
 		// audioSet.
 		this.audio.loop = tempLoop;
