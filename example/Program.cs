@@ -17,7 +17,7 @@ static class Program
 		Engine.BuildLevels.AddRange(new[] { "AudioTest", "AR01" });
 		Engine.BuildLevel = Build;
 		Application.LoadLevel(args.Length > 0 ? int.Parse(args[0]) : 0);
-		Engine.Frame();
+		Step();
 		string line;
 		while (!ended && !Application.quitting && (line = Console.ReadLine()) != null)
 		{
@@ -27,14 +27,14 @@ static class Program
 			{
 				case "press":
 					if (!GUI.Click(arg)) Console.WriteLine("No control " + arg + " on the screen");
-					Engine.Frame();
+					Step();
 					break;
 				case "type":
 					GUI.Click("textfield");
 					Input.inputString = arg;
-					Engine.Frame();
+					Step();
 					break;
-				case "tap": Tap(arg); Engine.Frame(); break;
+				case "tap": Tap(arg); Step(); break;
 				case "wait": Engine.Run(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture)); break;
 				case "screen": PrintScreen(); break;
 				case "quit": Application.Quit(); break;
@@ -43,6 +43,14 @@ static class Program
 			}
 		}
 		return 0;
+	}
+
+	/// <summary>One frame, and one more when it loaded a level, so the new screen is drawn.</summary>
+	static void Step()
+	{
+		string level = Application.loadedLevelName;
+		Engine.Frame();
+		if (level != Application.loadedLevelName && !ended) Engine.Frame();
 	}
 
 	static void Build(string level)
@@ -68,9 +76,9 @@ static class Program
 		test.music1 = "Music1";
 		test.music2 = "Music2";
 		test.fx1 = "FxClick";
-		test.fx2 = "FxBeep";
+		test.fx2 = "FxBoom";
 		test.jingle = "Jingle";
-		test.walkLoop = "WalkLoop";
+		test.walkLoop = "FxWalk";
 		go.SetActive(true);
 	}
 
@@ -102,7 +110,7 @@ static class Program
 		lab.temperatureSwitch = new GameObject("TemperatureSwitch");
 		lab.iceCube = ice.gameObject;
 		lab.gasSound = go.AddComponent<AudioSource>();
-		lab.gasSound.clip = Resources.Load("Sounds/Music1") as AudioClip;
+		lab.gasSound.clip = Resources.Load("Audio/Sounds/Music1") as AudioClip;
 		lab.gasSound.loop = true;
 		go.SetActive(true);
 

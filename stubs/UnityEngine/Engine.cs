@@ -60,6 +60,7 @@ namespace UnityEngine
 			string name = pendingLevel;
 			pendingLevel = null;
 			foreach (GameObject g in objects.Where(g => g.transform.parent == null && !g.keepOnLoad).ToList()) g.DestroyNow();
+			GUI.Reset();
 			Application.loadedLevelName = name;
 			Application.loadedLevel = BuildLevels.IndexOf(name);
 			Console.WriteLine("[engine] loaded level " + name);
