@@ -13,7 +13,7 @@ public class DTMControllerSingle : MonoBehaviour {
 		s = new Stopwatch();
 		timer = 0;
 		counter=0;
-		firstRun=true;
+		firstRun=false; // no launch event to ignore: the scene's one destroy saves
 		s.Reset();
 		s.Start();
 		if(counter==0)

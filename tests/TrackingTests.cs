@@ -21,11 +21,18 @@ public class TrackingTests : EngineTest
 		return made;
 	}
 
+	/// <summary>An image target with its AR content below and the handler on it.</summary>
 	static TrackableBehaviour Target()
 	{
 		var target = Make<TrackableBehaviour>("ImageTarget");
+		Make<Renderer>("Content", target.gameObject).gameObject.AddComponent<BoxCollider>();
 		target.gameObject.AddComponent<DTMTrackableEventHandler>();
 		return target;
+	}
+
+	static bool Shown(TrackableBehaviour target)
+	{
+		return target.GetComponentsInChildren<Renderer>(true)[0].enabled && target.GetComponentsInChildren<Collider>(true)[0].enabled;
 	}
 
 	static void Save(string target, float timer, int counter)
@@ -54,25 +61,36 @@ public class TrackingTests : EngineTest
 	}
 
 	[Fact]
-	public void MarkerFoundShowsContentAndViewsAreTimedAndSaved()
+	public void MarkerFoundShowsContentAndEachViewIsSavedOnce()
 	{
+		Save(Key, 20f, 5);
 		var target = InLevel(Target);
-		var content = Make<Renderer>("Content", target.gameObject);
-		var box = content.gameObject.AddComponent<BoxCollider>();
-		content.enabled = box.enabled = false;
+		Assert.False(Shown(target));
+		Assert.Equal(20f, PlayerPrefs.GetFloat(Key + "timer"));
 
 		target.SetStatus(Status.TRACKED);
-		Assert.True(content.enabled && box.enabled);
+		Assert.True(Shown(target));
 		Thread.Sleep(1100);
 		target.SetStatus(Status.NOT_FOUND);
-		Assert.False(content.enabled || box.enabled);
-		Assert.False(PlayerPrefs.HasKey(Key + "timer"));
+		Assert.False(Shown(target));
+		Assert.Equal(21f, PlayerPrefs.GetFloat(Key + "timer"));
+		Assert.Equal(6, PlayerPrefs.GetInt(Key + "counter"));
 
+		Object.Destroy(target.gameObject);
+		Assert.Equal(21f, PlayerPrefs.GetFloat(Key + "timer"));
+		Assert.Equal(6, PlayerPrefs.GetInt(Key + "counter"));
+	}
+
+	[Fact]
+	public void DestroyDuringAViewSavesIt()
+	{
+		Save(Key, 20f, 5);
+		var target = InLevel(Target);
 		target.SetStatus(Status.DETECTED);
 		Thread.Sleep(1100);
 		Object.Destroy(target.gameObject);
-		Assert.Equal(2f, PlayerPrefs.GetFloat(Key + "timer"));
-		Assert.Equal(2, PlayerPrefs.GetInt(Key + "counter"));
+		Assert.Equal(21f, PlayerPrefs.GetFloat(Key + "timer"));
+		Assert.Equal(6, PlayerPrefs.GetInt(Key + "counter"));
 	}
 
 	[Fact]
@@ -90,16 +108,14 @@ public class TrackingTests : EngineTest
 	}
 
 	[Fact]
-	public void SceneTimerLoadsTotalsAndSavesFromSecondDestroy()
+	public void SceneTimerLoadsTotalsAndItsOneDestroySavesTheScene()
 	{
 		Save(Key, 10f, 2);
 		var timer = InLevel(() => Make<DTMControllerSingle>("ARCamera"));
 		Thread.Sleep(1100);
-		timer.SendMessage("OnDestroy");
-		Assert.Equal(10f, PlayerPrefs.GetFloat(Key + "timer"));
 		Object.Destroy(timer.gameObject);
-		Assert.Equal(12f, PlayerPrefs.GetFloat(Key + "timer"));
-		Assert.Equal(4, PlayerPrefs.GetInt(Key + "counter"));
+		Assert.Equal(11f, PlayerPrefs.GetFloat(Key + "timer"));
+		Assert.Equal(3, PlayerPrefs.GetInt(Key + "counter"));
 	}
 
 	[Fact]

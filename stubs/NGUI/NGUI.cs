@@ -26,7 +26,8 @@ public class UISlider : UIProgressBar { }
 public class UISprite : MonoBehaviour
 {
 	public string spriteName;
-	public float fillAmount = 1f;
+	float mFill = 1f;
+	public float fillAmount { get { return mFill; } set { mFill = Mathf.Clamp01(value); } }
 }
 
 public class UITexture : MonoBehaviour

@@ -1,4 +1,5 @@
-// Stand-in for Vuforia's trackables. The host, playing the AR camera, reports a new status with
+// Stand-in for Vuforia's trackables. Registering tells the new handler the current status at once
+// (from UNKNOWN: the launch report); the host, playing the AR camera, reports a new status with
 // SetStatus, and every registered handler hears the old and the new one.
 using System.Collections.Generic;
 using UnityEngine;
@@ -18,9 +19,13 @@ namespace Vuforia
 		readonly List<ITrackableEventHandler> handlers = new List<ITrackableEventHandler>();
 
 		public string TrackableName { get { return mTrackableName; } }
-		public Status CurrentStatus { get; private set; } = Status.UNKNOWN;
+		public Status CurrentStatus { get; private set; } = Status.NOT_FOUND;
 
-		public void RegisterTrackableEventHandler(ITrackableEventHandler handler) { handlers.Add(handler); }
+		public void RegisterTrackableEventHandler(ITrackableEventHandler handler)
+		{
+			handlers.Add(handler);
+			handler.OnTrackableStateChanged(Status.UNKNOWN, CurrentStatus);
+		}
 
 		public void SetStatus(Status newStatus)
 		{
