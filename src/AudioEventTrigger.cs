@@ -131,18 +131,18 @@ public class AudioEventTrigger : MonoBehaviour {
 			break;
 			case AudioEmitterOption.FollowThis:
 				if(audioEvent.maxCapped==0) AudioLogic.Play( audioEvent.clipName, this.transform, 0f, false, audioSet);
-				else AudioLogic.PlayCapped(audioEvent.maxCapped, audioEvent.clipName, collision.transform, 0f, false, audioSet);
+				else AudioLogic.PlayCapped(audioEvent.maxCapped, audioEvent.clipName, this.transform, 0f, false, audioSet);
 				StartCoroutine(WaitBeforePlay(waitBeforePlayAgain));
 			break;
 			case AudioEmitterOption.HitPosition:
 				// Plays at the first contact point's position rather than at a transform.
 				if(audioEvent.maxCapped==0) AudioLogic.Play( audioEvent.clipName, collision.contacts[0].point, 0f, false, audioSet);
-				else AudioLogic.PlayCapped(audioEvent.maxCapped, audioEvent.clipName, collision.transform, 0f, false, audioSet);
+				else AudioLogic.PlayCapped(audioEvent.maxCapped, audioEvent.clipName, collision.contacts[0].point, 0f, false, audioSet);
 				StartCoroutine(WaitBeforePlay(waitBeforePlayAgain));
 			break;
 			case AudioEmitterOption.None:
 				if(audioEvent.maxCapped==0) AudioLogic.Play( audioEvent.clipName, 0f, false, audioSet);
-				else AudioLogic.PlayCapped(audioEvent.maxCapped, audioEvent.clipName, collision.transform, 0f, false, audioSet);
+				else AudioLogic.PlayCapped(audioEvent.maxCapped, audioEvent.clipName, 0f, false, audioSet);
 				StartCoroutine(WaitBeforePlay(waitBeforePlayAgain));
 			break;
 		}

@@ -843,8 +843,8 @@ public partial class AudioLogic : IZSingleton<AudioLogic>
     {
         //whatsEnd can be playlist or sound name.
         AudioObj ao;
-        // Ends are matched by id. An id not in playDictionary, such as one whose playlist failed
-        // to start, only logs a warning and fires no event.
+        // Ends are matched by id. An id not in playDictionary only logs a warning and fires no
+        // event.
         if (playDictionary.TryGetValue(playIdEnd, out ao))
         {
             used.Remove(ao);
@@ -1003,6 +1003,7 @@ public partial class AudioLogic : IZSingleton<AudioLogic>
         }
         audioObj.Play(playID, clip, fadeInTime, loop, audioSetOverride);
         playDictionary.Add(playID, audioObj);
+        audioObj.StopFollow();
         audioObj.transform.position = position;
         if (t != null)
         {
@@ -1040,9 +1041,9 @@ public partial class AudioLogic : IZSingleton<AudioLogic>
             }
             else
             {
-                // The id was never added to playDictionary, so ReleaseObject only logs a warning.
-                // The player fetched from GetObject stays in used and is not returned to free.
-                ReleaseObject(playId, playlist.playlistName);
+                // The id was never added to playDictionary, so the player goes straight back to free.
+                used.Remove(audioPl);
+                free.Add(audioPl);
                 return 0;
             }
         }
@@ -1066,6 +1067,7 @@ public partial class AudioLogic : IZSingleton<AudioLogic>
                     audioPl.name = playId.ToString();
                 }
                 playDictionary.Add(playId, audioPl);
+                audioPl.StopFollow();
                 audioPl.transform.position = position;
                 if (t != null)
                 {
@@ -1075,7 +1077,8 @@ public partial class AudioLogic : IZSingleton<AudioLogic>
             }
             else
             {
-                ReleaseObject(playId, playlist.playlistName);
+                used.Remove(audioPl);
+                free.Add(audioPl);
                 return 0;
             }
         }

@@ -382,7 +382,13 @@ public class AudioObj : MonoBehaviour
 		playingNowIndex = Mathf.Clamp(playlist.startTrack, 0, playlist.playlist.Count - 1) - 1;
 		isFirstPlay = true;
 
-		return _PlayPlaylistTrack();
+		if (_PlayPlaylistTrack())
+			return true;
+
+		// Nothing started, so the player is left as a free one: no playlist and no override.
+		_playlist = null;
+		playlistAudioSetOverride.Reset();
+		return false;
 	}
 
 	bool _PlayPlaylistTrack()
@@ -444,7 +450,7 @@ public class AudioObj : MonoBehaviour
 
 						// The first arrival at startTrack is the opening track; the second means
 						// the list has wrapped, so play ends after every track has played once.
-						if (playingNowIndex == _playlist.startTrack)
+						if (playingNowIndex == Mathf.Clamp(_playlist.startTrack, 0, _playlist.playlist.Count - 1))
 						{
 							continuousPlayCounter++;
 

@@ -72,6 +72,19 @@ public class AudioTests : EngineTest, IDisposable
 	}
 
 	[Fact]
+	public void PlayerReusedAfterFollowingPlaysAtItsPosition()
+	{
+		var emitter = new GameObject("Emitter").transform;
+		emitter.position = new Vector3(8, 8, 8);
+		AudioObj player = Obj(AudioLogic.Play("FxClick", emitter, 0f, false));
+		Engine.Run(0.6f);
+		int boom;
+		do boom = AudioLogic.Play("FxBoom", new Vector3(1, 1, 1), 0f, true); while (Obj(boom) != player);
+		Engine.Frame();
+		Assert.Equal(new Vector3(1, 1, 1), Obj(boom).transform.position);
+	}
+
+	[Fact]
 	public void ChannelVolumesScaleNewAndPlayingSources()
 	{
 		AudioLogic.Instance.SoundVolume = 0f;
@@ -152,6 +165,19 @@ public class AudioTests : EngineTest, IDisposable
 		Assert.Equal(id + " Seq", ends.Last());
 		Assert.Null(AudioLogic.CreatePlaylist("FxClick", "Fx"));
 		Assert.Null(AudioLogic.CreatePlaylist("None", "Zz"));
+
+		AudioLogic.CreatePlaylist("Ghosts", new List<string> { "Nope" });
+		Assert.Equal(0, AudioLogic.Play("Ghosts", 0f, false));
+		int click = AudioLogic.Play("FxClick", 0f, false);
+		Assert.Equal(click, AudioLogic.IsPlaying("FxClick"));
+		AudioLogic.Stop("FxClick");
+		Engine.Frame();
+		Assert.Equal(click + " FxClick", ends.Last());
+		ends.Clear();
+		int players = Engine.Objects.Count(g => g.GetComponent<AudioObj>() != null);
+		for (int i = 0; i < players; i++) AudioLogic.Play("FxBoom", 0f, false);
+		Engine.Run(0.6f);
+		Assert.Equal(Enumerable.Repeat("FxBoom", players), ends.Select(e => e.Split(' ')[1]));
 	}
 
 	List<string> PlayList(PlaylistOption option, int startTrack, float seconds, bool ended)
@@ -172,7 +198,7 @@ public class AudioTests : EngineTest, IDisposable
 	public void PlaylistOptionsGiveTheTrackOrder()
 	{
 		Assert.Equal(new[] { "Jingle", "FxClick", "FxBoom", "Jingle" }, PlayList(PlaylistOption.continuous, 1, 1.9f, false));
-		Assert.Equal(new[] { "FxClick", "FxBoom", "Jingle" }, PlayList(PlaylistOption.onceContinuous, 2, 3f, true));
+		Assert.Equal(new[] { "FxClick", "FxBoom", "Jingle" }, PlayList(PlaylistOption.onceContinuous, 5, 3f, true));
 		Assert.Equal(new[] { "FxClick" }, PlayList(PlaylistOption.singleTrack, 5, 2f, true));
 		Assert.Single(PlayList(PlaylistOption.onceRandom, 0, 2f, true));
 		Assert.InRange(PlayList(PlaylistOption.continuousRandom, 0, 2f, false).Count, 3, 5);
@@ -340,5 +366,29 @@ public class AudioTests : EngineTest, IDisposable
 		trigger.SendMessage("OnTriggerEnter", ball.gameObject.AddComponent<BoxCollider>());
 		trigger.SendMessage("OnTriggerEnter", hand);
 		Assert.Equal(new[] { "Jingle" }, Heard());
+	}
+
+	[Fact]
+	public void CappedCollisionPlaysSoundAtTheBranchEmitter()
+	{
+		var ball = Make<Rigidbody>("Ball");
+		ball.transform.position = new Vector3(9, 0, 0);
+		var collision = new Collision { rigidbody = ball, relativeVelocity = new Vector3(0, -5, 0), contacts = new[] { new ContactPoint { point = new Vector3(1, 2, 3), normal = Vector3.up } } };
+		var trigger = Scene<AudioEventTrigger>("Trigger", t =>
+		{
+			t.transform.position = new Vector3(4, 0, 0);
+			t.reactionLayer = 1;
+			t.onCollisionEnter = true;
+			t.collisionEnterEvent = new AudioEvent { clipName = "FxWalk", emitSoundAt = AudioEmitterOption.FollowThis, maxCapped = 2 };
+		});
+		Engine.Frame();
+		trigger.SendMessage("OnCollisionEnter", collision);
+		Engine.Frame();
+		Assert.Equal(trigger.transform.position, Obj(AudioLogic.IsPlaying("FxWalk")).transform.position);
+		Engine.Run(1.1f);
+		trigger.collisionEnterEvent.emitSoundAt = AudioEmitterOption.HitPosition;
+		trigger.SendMessage("OnCollisionEnter", collision);
+		Engine.Frame();
+		Assert.Equal(new Vector3(1, 2, 3), Obj(AudioLogic.IsPlaying("FxWalk")).transform.position);
 	}
 }
