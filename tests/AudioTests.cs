@@ -78,10 +78,12 @@ public class AudioTests : EngineTest, IDisposable
 		emitter.position = new Vector3(8, 8, 8);
 		AudioObj player = Obj(AudioLogic.Play("FxClick", emitter, 0f, false));
 		Engine.Run(0.6f);
-		int boom;
-		do boom = AudioLogic.Play("FxBoom", new Vector3(1, 1, 1), 0f, true); while (Obj(boom) != player);
+		// One play for each player there is, so every free one, the follower too, is reused.
+		int players = Engine.Objects.Count(g => g.GetComponent<AudioObj>() != null);
+		List<AudioObj> booms = Enumerable.Range(0, players).Select(_ => Obj(AudioLogic.Play("FxBoom", new Vector3(1, 1, 1), 0f, true))).ToList();
 		Engine.Frame();
-		Assert.Equal(new Vector3(1, 1, 1), Obj(boom).transform.position);
+		Assert.Contains(player, booms);
+		Assert.All(booms, b => Assert.Equal(new Vector3(1, 1, 1), b.transform.position));
 	}
 
 	[Fact]
