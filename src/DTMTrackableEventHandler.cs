@@ -17,8 +17,8 @@ public class DTMTrackableEventHandler : MonoBehaviour, ITrackableEventHandler
 	private int counter=0;            	// total detection count
 	private Stopwatch s;              	// tells us how long we are viewing this ImageTarget
     /// <summary>
-    /// The first lost event, the launch report as the handler registers, never writes PlayerPrefs.
-    /// Only later events store the totals.
+    /// The first lost or destroy event never writes PlayerPrefs. Only later events store the
+    /// totals.
     /// </summary>
     private bool firstRun = true;       // ignore the application launch itself in followup times this ImageTarget is detected
 	
@@ -27,12 +27,12 @@ public class DTMTrackableEventHandler : MonoBehaviour, ITrackableEventHandler
 		s=new Stopwatch();
 		timer=0;
 		counter=0;
-		firstRun=true; //ignore first time detection value: the launch report as the handler registers
         mTrackableBehaviour = GetComponent<TrackableBehaviour>();
         if (mTrackableBehaviour)
         {
             mTrackableBehaviour.RegisterTrackableEventHandler(this);
         }
+		firstRun=true; //ignore first time detection value
     }
 
     public void OnTrackableStateChanged(

@@ -60,37 +60,51 @@ public class TrackingTests : EngineTest
 		Assert.Equal(Menu, Application.loadedLevelName);
 	}
 
+	static void AssertSaved(float timer, int counter)
+	{
+		Assert.Equal(timer, PlayerPrefs.GetFloat(Key + "timer"));
+		Assert.Equal(counter, PlayerPrefs.GetInt(Key + "counter"));
+	}
+
 	[Fact]
-	public void MarkerFoundShowsContentAndEachViewIsSavedOnce()
+	public void MarkerFoundShowsContentAndTheFirstLostViewIsSavedOnceAtDestroy()
 	{
 		Save(Key, 20f, 5);
 		var target = InLevel(Target);
 		Assert.False(Shown(target));
-		Assert.Equal(20f, PlayerPrefs.GetFloat(Key + "timer"));
+		AssertSaved(20f, 5);
 
 		target.SetStatus(Status.TRACKED);
 		Assert.True(Shown(target));
 		Thread.Sleep(1100);
 		target.SetStatus(Status.NOT_FOUND);
 		Assert.False(Shown(target));
-		Assert.Equal(21f, PlayerPrefs.GetFloat(Key + "timer"));
-		Assert.Equal(6, PlayerPrefs.GetInt(Key + "counter"));
+		AssertSaved(20f, 5);
 
 		Object.Destroy(target.gameObject);
-		Assert.Equal(21f, PlayerPrefs.GetFloat(Key + "timer"));
-		Assert.Equal(6, PlayerPrefs.GetInt(Key + "counter"));
+		AssertSaved(21f, 6);
 	}
 
 	[Fact]
-	public void DestroyDuringAViewSavesIt()
+	public void LevelLeftWithItsMarkerNeverFoundKeepsTheSavedTotals()
+	{
+		Save(Key, 20f, 5);
+		var target = InLevel(Target);
+		Object.Destroy(target.gameObject);
+		AssertSaved(20f, 5);
+	}
+
+	[Fact]
+	public void DestroyDuringAViewAfterALostSavesIt()
 	{
 		Save(Key, 20f, 5);
 		var target = InLevel(Target);
 		target.SetStatus(Status.DETECTED);
+		target.SetStatus(Status.NOT_FOUND);
+		target.SetStatus(Status.DETECTED);
 		Thread.Sleep(1100);
 		Object.Destroy(target.gameObject);
-		Assert.Equal(21f, PlayerPrefs.GetFloat(Key + "timer"));
-		Assert.Equal(6, PlayerPrefs.GetInt(Key + "counter"));
+		AssertSaved(21f, 6);
 	}
 
 	[Fact]
