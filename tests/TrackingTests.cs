@@ -117,8 +117,7 @@ public class TrackingTests : EngineTest
 			target.SetStatus(Status.EXTENDED_TRACKED);
 			target.SetStatus(Status.UNKNOWN);
 		}
-		Assert.Equal(7f, PlayerPrefs.GetFloat(Key + "timer"));
-		Assert.Equal(4, PlayerPrefs.GetInt(Key + "counter"));
+		AssertSaved(7f, 4);
 	}
 
 	[Fact]
@@ -128,8 +127,7 @@ public class TrackingTests : EngineTest
 		var timer = InLevel(() => Make<DTMControllerSingle>("ARCamera"));
 		Thread.Sleep(1100);
 		Object.Destroy(timer.gameObject);
-		Assert.Equal(11f, PlayerPrefs.GetFloat(Key + "timer"));
-		Assert.Equal(3, PlayerPrefs.GetInt(Key + "counter"));
+		AssertSaved(11f, 3);
 	}
 
 	[Fact]
