@@ -124,11 +124,12 @@ public class DMController : MonoBehaviour {
 		yield return hs_post;
 		
 		Debug.Log ("Loading main menu, Allowed");
-		// On a failed request the menu is loaded at once. Otherwise the loop moves on to the next
-		// target.
+		// On a failed request the menu is loaded at once and StartData stops, so the session's keys
+		// are kept and sent at the next launch. Otherwise the loop moves on to the next target.
 		if(!String.IsNullOrEmpty(hs_post.error)) {
 			Prime31.EtceteraAndroid.hideProgressDialog();
 			Application.LoadLevel (mainSceneToLoad);
+			StopAllCoroutines();
 		}
 	} //end of IEnumerator PostSession method
 } //end of DMController class

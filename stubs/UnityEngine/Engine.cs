@@ -97,9 +97,15 @@ namespace UnityEngine
 			}
 		}
 
+		// A coroutine that ends resumes, in the same frame, the ones waiting on it, as Unity does.
 		static void Step(Coroutine c)
 		{
-			if (!c.routine.MoveNext()) { Finish(c); return; }
+			if (!c.routine.MoveNext())
+			{
+				Finish(c);
+				foreach (Coroutine outer in coroutines.Where(o => o.waitingOn == c).ToList()) Step(outer);
+				return;
+			}
 			c.waitingOn = c.routine.Current;
 			if (c.waitingOn is WaitForSeconds s) s.until = Time.time + s.seconds;
 		}
