@@ -20,7 +20,7 @@ public class AudioEventTrigger : MonoBehaviour {
 	// place your time before next play
 	public float waitBeforePlayAgain;						// In seconds, if you want to skip the result of the clip while is playing (esp useful for FX)
 	/// <summary>
-	/// Cleared on disable and during a wait; only WaitBeforePlay sets it back to true.
+	/// Cleared on disable and during a wait; set back to true on enable and when the wait ends.
 	/// </summary>
 	private bool ableToPlay = true;							// This will be changed using a coroutine based in the time of this var.
 	
@@ -54,6 +54,7 @@ public class AudioEventTrigger : MonoBehaviour {
 	/// OnEnable runs before Start on first activation, so with both flags set two sounds play.
 	/// </summary>
 	private void OnEnable () {
+		ableToPlay = true;
 		// Plays when the script goes to Enable mode
 		if(onEnable) PlayOnTrigger(enableEvent, this.transform);
 	}
@@ -76,10 +77,10 @@ public class AudioEventTrigger : MonoBehaviour {
 			// reactionLayer is set.
 			if((reactionLayer.value & 1 << collision.gameObject.layer)!=0){
 				// Impact strength is the contact normal dotted with the relative velocity, times
-				// the other body's mass, so the other object needs a Rigidbody. Normal (0,1,0),
-				// velocity (0,-3,0) and mass 2 give -6; the absolute value 6 beats the default
-				// limit of 1.
-				float bounce = Vector3.Dot(collision.contacts[0].normal, collision.relativeVelocity) * collision.rigidbody.mass;
+				// the other body's mass, or this one's when the other has no Rigidbody (a static
+				// floor). Normal (0,1,0), velocity (0,-3,0) and mass 2 give -6; the absolute value 6
+				// beats the default limit of 1.
+				float bounce = Vector3.Dot(collision.contacts[0].normal, collision.relativeVelocity) * (collision.rigidbody != null ? collision.rigidbody.mass : this.rigidbody.mass);
 				if(Mathf.Abs(bounce)>hitPowerTriggerLimit) PlayOnCollision(collisionEnterEvent, collision);
 			}
 		}
@@ -88,7 +89,8 @@ public class AudioEventTrigger : MonoBehaviour {
 	private void OnCollisionExit(Collision collision){
 		if(onCollisionExit && ableToPlay)	{
 			if((reactionLayer.value & 1 << collision.gameObject.layer)!=0){	
-				float bounce = Vector3.Dot(collision.contacts[0].normal, collision.relativeVelocity) * this.rigidbody.mass;
+				// An exit has no contact points, so the strength is the relative speed times the mass.
+				float bounce = collision.relativeVelocity.magnitude * this.rigidbody.mass;
 				if(Mathf.Abs(bounce)>hitPowerTriggerLimit) PlayOnCollision( collisionExitEvent, collision);
 			}
 		}
@@ -135,9 +137,11 @@ public class AudioEventTrigger : MonoBehaviour {
 				StartCoroutine(WaitBeforePlay(waitBeforePlayAgain));
 			break;
 			case AudioEmitterOption.HitPosition:
-				// Plays at the first contact point's position rather than at a transform.
-				if(audioEvent.maxCapped==0) AudioLogic.Play( audioEvent.clipName, collision.contacts[0].point, 0f, false, audioSet);
-				else AudioLogic.PlayCapped(audioEvent.maxCapped, audioEvent.clipName, collision.contacts[0].point, 0f, false, audioSet);
+				// Plays at the first contact point's position rather than at a transform; an exit has
+				// no contact point, so it plays at this object's position, as triggers do.
+				Vector3 hitPoint = collision.contacts.Length > 0 ? collision.contacts[0].point : this.transform.position;
+				if(audioEvent.maxCapped==0) AudioLogic.Play( audioEvent.clipName, hitPoint, 0f, false, audioSet);
+				else AudioLogic.PlayCapped(audioEvent.maxCapped, audioEvent.clipName, hitPoint, 0f, false, audioSet);
 				StartCoroutine(WaitBeforePlay(waitBeforePlayAgain));
 			break;
 			case AudioEmitterOption.None:

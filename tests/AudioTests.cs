@@ -371,6 +371,35 @@ public class AudioTests : EngineTest, IDisposable
 	}
 
 	[Fact]
+	public void EventTriggerHearsFloorHitsAndExitsAndPlaysAgainAfterReactivation()
+	{
+		var floor = Make<BoxCollider>("Floor");
+		var trigger = Scene<AudioEventTrigger>("Ball", t =>
+		{
+			t.gameObject.AddComponent<Rigidbody>().mass = 2f;
+			t.transform.position = new Vector3(4, 0, 0);
+			t.reactionLayer = 1;
+			t.onCollisionEnter = true; t.collisionEnterEvent = new AudioEvent { clipName = "FxWalk" };
+			t.onCollisionExit = true; t.collisionExitEvent = new AudioEvent { clipName = "FxClick", emitSoundAt = AudioEmitterOption.HitPosition };
+			t.waitBeforePlayAgain = 0.5f;
+		});
+		var landing = new Collision { collider = floor, relativeVelocity = new Vector3(0, -3, 0), contacts = new[] { new ContactPoint { normal = Vector3.up } } };
+		trigger.SendMessage("OnCollisionEnter", landing);
+		Assert.Equal(new[] { "FxWalk" }, Heard());
+		Engine.Run(0.6f);
+		trigger.SendMessage("OnCollisionExit", new Collision { collider = floor, relativeVelocity = new Vector3(0, 3, 0) });
+		Assert.Equal(new[] { "FxClick" }, Heard());
+		Assert.Equal(trigger.transform.position, Obj(AudioLogic.IsPlaying("FxClick")).transform.position);
+
+		trigger.gameObject.SetActive(false);
+		Engine.Frame();
+		trigger.gameObject.SetActive(true);
+		Engine.Run(0.6f);
+		trigger.SendMessage("OnCollisionEnter", landing);
+		Assert.Equal(new[] { "FxWalk" }, Heard());
+	}
+
+	[Fact]
 	public void CappedCollisionPlaysSoundAtTheBranchEmitter()
 	{
 		var ball = Make<Rigidbody>("Ball");
