@@ -1025,7 +1025,7 @@ public partial class AudioLogic : IZSingleton<AudioLogic>
             // fadeTime is written onto the shared playlist object, so it carries over to later
             // plays of that playlist.
             playlist.fadeTime = fadeInTime;
-            if (audioPl.PlayPlaylist(playId, playlist, audioSetOverride))
+            if (audioPl.PlayPlaylist(playId, playlist, loop, audioSetOverride))
             {
                 if (audioLogicDebug)
                 {
@@ -1060,7 +1060,7 @@ public partial class AudioLogic : IZSingleton<AudioLogic>
             AudioObj audioPl = GetObject();
             int playId = this.playID;
             playlist.fadeTime = fadeInTime;
-            if (audioPl.PlayPlaylist(playId, playlist, audioSetOverride))
+            if (audioPl.PlayPlaylist(playId, playlist, loop, audioSetOverride))
             {
                 if (audioLogicDebug)
                 {

@@ -102,6 +102,8 @@ public class AudioObj : MonoBehaviour
 
 	// Playlist
 	bool isPlaylistPlaying = false;
+	// A looping playlist starts over where its option would end it.
+	bool playlistLoop;
 	public float PlayingTime
 	{
 		get
@@ -149,6 +151,10 @@ public class AudioObj : MonoBehaviour
 						tempLoop = false;
 
 					state = AudioState.none;
+					// A fade that the clip's own end cut short ends with it, so the player's next
+					// play does not carry it on.
+					isFading = false;
+					isStopping = false;
 
 					if (playlist != null)
 					{
@@ -365,11 +371,12 @@ public class AudioObj : MonoBehaviour
 		}
 	}
 
-	public bool PlayPlaylist(int playId, AudioPlaylist playlist, AudioSet audioSetOverride = null)
+	public bool PlayPlaylist(int playId, AudioPlaylist playlist, bool loop, AudioSet audioSetOverride = null)
 	{
 		_playlist = playlist;
 		_id = playId;
 		isPlaylistPlaying = true;
+		playlistLoop = loop;
 
 		if (audioSetOverride != null)
 		{
@@ -449,12 +456,13 @@ public class AudioObj : MonoBehaviour
 							playingNowIndex = 0;
 
 						// The first arrival at startTrack is the opening track; the second means
-						// the list has wrapped, so play ends after every track has played once.
+						// the list has wrapped, so play ends after every track has played once,
+						// unless the playlist loops.
 						if (playingNowIndex == Mathf.Clamp(_playlist.startTrack, 0, _playlist.playlist.Count - 1))
 						{
 							continuousPlayCounter++;
 
-							if (continuousPlayCounter > 1)
+							if (continuousPlayCounter > 1 && !playlistLoop)
 							{
 								isPlaylistPlaying = false;
 								// Leaves the switch and falls through to return false.
@@ -472,15 +480,15 @@ public class AudioObj : MonoBehaviour
 				case PlaylistOption.onceRandom:
 					{
 						playingNowIndex = UnityEngine.Random.Range(0, _playlist.playlist.Count);
-						// Cleared now so the next call returns false and the playlist ends after
-						// this one track.
-						isPlaylistPlaying = false;
+						// Cleared now, unless the playlist loops, so the next call returns false and
+						// the playlist ends after this one track.
+						isPlaylistPlaying = playlistLoop;
 						return true;
 					}
 				case PlaylistOption.singleTrack:
 					{
 						playingNowIndex = Mathf.Clamp(_playlist.startTrack, 0, _playlist.playlist.Count - 1);
-						isPlaylistPlaying = false;
+						isPlaylistPlaying = playlistLoop;
 						return true;
 					}
 			}
@@ -565,8 +573,8 @@ public class AudioObj : MonoBehaviour
 	{
 		if (state == AudioState.playing)
 		{
-			if (fadeTime <= 0f)
-				fadeTime = 0.001f;
+			if (_fadeTime <= 0f)
+				_fadeTime = 0.001f;
 
 			startVolume = defaultVolume;
 			t = 0f;

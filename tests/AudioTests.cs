@@ -182,13 +182,13 @@ public class AudioTests : EngineTest, IDisposable
 		Assert.Equal(Enumerable.Repeat("FxBoom", players), ends.Select(e => e.Split(' ')[1]));
 	}
 
-	List<string> PlayList(PlaylistOption option, int startTrack, float seconds, bool ended)
+	List<string> PlayList(PlaylistOption option, int startTrack, float seconds, bool ended, bool loop = false)
 	{
 		AudioPlaylist list = AudioLogic.CreatePlaylist("L", new List<string> { "FxBoom", "Jingle", "FxClick" });
 		list.option = option;
 		list.startTrack = startTrack;
 		Heard();
-		int id = AudioLogic.Play("L", 0f, false);
+		int id = AudioLogic.Play("L", 0f, loop);
 		Engine.Run(seconds);
 		Assert.Equal(ended, !AudioLogic.IsPlaying(id));
 		AudioLogic.Stop(id);
@@ -204,6 +204,9 @@ public class AudioTests : EngineTest, IDisposable
 		Assert.Equal(new[] { "FxClick" }, PlayList(PlaylistOption.singleTrack, 5, 2f, true));
 		Assert.Single(PlayList(PlaylistOption.onceRandom, 0, 2f, true));
 		Assert.InRange(PlayList(PlaylistOption.continuousRandom, 0, 2f, false).Count, 3, 5);
+		Assert.Equal(new[] { "FxClick", "FxBoom", "Jingle", "FxClick" }, PlayList(PlaylistOption.onceContinuous, 5, 2.2f, false, true));
+		Assert.Equal(new[] { "FxClick", "FxClick", "FxClick" }, PlayList(PlaylistOption.singleTrack, 5, 1.2f, false, true));
+		Assert.InRange(PlayList(PlaylistOption.onceRandom, 0, 2f, false, true).Count, 3, 5);
 	}
 
 	[Fact]
@@ -242,6 +245,19 @@ public class AudioTests : EngineTest, IDisposable
 		Assert.InRange(Obj(id).audio.volume, 0.4f, 0.6f);
 		Engine.Run(0.3f);
 		Assert.Equal(id + " Music2", ends.Last());
+
+		// A fading stop that comes as the clip ends leaves its player free of that fade.
+		AudioObj player = Obj(AudioLogic.Play("FxClick", 0f, false));
+		Engine.Frame(0.5f);
+		AudioLogic.Stop(player.id, 0.3f);
+		Engine.Run(0.1f);
+		int players = Engine.Objects.Count(g => g.GetComponent<AudioObj>() != null);
+		for (int i = 0; i < players; i++) AudioLogic.Play("Music1", 0f, true);
+		Engine.Run(0.5f);
+		Assert.True(AudioLogic.IsPlaying(player.id));
+		AudioLogic.Stop(player.id, 0.4f);
+		Engine.Run(0.2f);
+		Assert.InRange(player.audio.volume, 0.4f, 0.6f);
 	}
 
 	[Fact]
