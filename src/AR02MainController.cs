@@ -28,7 +28,7 @@ public class AR02MainController : MonoBehaviour {
 
 	public void onAtom(){
 		// reset rotation
-		spinner.transform.rotation = new Quaternion(0,0,0,0);
+		spinner.transform.rotation = Quaternion.identity;
 
 		foreach(GameObject atom in atomModel){
 
@@ -60,7 +60,7 @@ public class AR02MainController : MonoBehaviour {
 			
 
 			// reset rotation
-			spinner.transform.rotation = new Quaternion(0,0,0,0);
+			spinner.transform.rotation = Quaternion.identity;
 		}
 	
 	}

@@ -41,6 +41,8 @@ public class ElectroSphereTouch : MonoBehaviour {
 		{
 			foreach(var touch in Input.touches)
 			{
+				// Bolts are indexed by fingerId, so a finger with no matching bolt is ignored.
+				if(touch.fingerId >= map.Length) continue;
 				RaycastHit hit = new RaycastHit();
 				Ray ray = Camera.main.ScreenPointToRay(touch.position);
 				// If nothing is hit, hit keeps its default value, and its null transform never
@@ -75,7 +77,7 @@ public class ElectroSphereTouch : MonoBehaviour {
 				if (touch.phase == TouchPhase.Canceled || touch.phase == TouchPhase.Ended) 
 				{
 					OnTouchUp (touch.fingerId);
-					electroLight.enabled = false;
+					electroLight.enabled = isLigthning > 0;
 				}
 			}
 		}

@@ -379,6 +379,16 @@ public class LabTests : EngineTest
 		Assert.Equal(0f, zap.time);
 		Assert.False(bolts[0].isTouchMoving);
 		Assert.Equal(2f, light.intensity);
+
+		// A finger past the bolts is ignored, from its start on the sphere to its end.
+		Tap(TouchPhase.Began, 512);
+		foreach (TouchPhase phase in new[] { TouchPhase.Began, TouchPhase.Moved, TouchPhase.Ended })
+		{
+			Input.touches = new[] { new Touch { phase = phase, position = new Vector2(512, 384), fingerId = 2 } };
+			Engine.Frame();
+		}
+		Assert.True(light.enabled);
+		Assert.True(zap.isPlaying);
 	}
 
 	[Fact]

@@ -66,8 +66,6 @@ namespace UnityEngine
 			get { return _parent == null ? localRotation : _parent.rotation * localRotation; }
 			set
 			{
-				// The engine normalises what it is given: a zero quaternion becomes identity.
-				if (value.x == 0f && value.y == 0f && value.z == 0f && value.w == 0f) value = Quaternion.identity;
 				localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value;
 			}
 		}
