@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 
 
 /// <summary>
@@ -43,11 +42,6 @@ public class websiteSelection : MonoBehaviour
 	------------------------------*/
 	private string country;
 	
-	/*------------------------------
-		STATIC VARS
-	------------------------------*/
-	static private Dictionary<string, int> dr;
-
 	/*------------------------------
 		MONO METHODS
 	------------------------------*/
