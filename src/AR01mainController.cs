@@ -60,8 +60,6 @@ public class AR01mainController : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
-		MeshMorpher mM = iceCube.GetComponent<MeshMorpher>();
-
 
 
 		if(burner.value){

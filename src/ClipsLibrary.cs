@@ -79,14 +79,10 @@ public class ClipsLibrary : ScriptableObject
 
 	public void CheckPlaylistIntegrity()
 	{
-		string s = string.Empty;
-
-		clipsList.ForEach(s1 => s += s1.clipName + " ");
-
 		for (int i = 0; i < playlistList.Count; i++)
 		{
 			for (int j = 0; j < playlistList[i].playlist.Count; j++)
-				if (!clipsList.Exists(s1 => string.Equals(s1.clipName, playlistList[i].playlist[j].clipName)))
+				if (!clipsList.Exists(c => string.Equals(c.clipName, playlistList[i].playlist[j].clipName)))
 				{
 					// Drops entries whose clip name is no longer in clipsList; j-- revisits the
 					// entry that shifted into slot j.
