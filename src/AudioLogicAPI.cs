@@ -1480,20 +1480,20 @@ public partial class AudioLogic : IZSingleton<AudioLogic>
 
                 if (pl.Count > 0)
                 {
-                    AudioPlaylist dangerPl = new AudioPlaylist(name, pl);
+                    AudioPlaylist newPlaylist = new AudioPlaylist(name, pl);
                     if (playlistDictionary.ContainsKey(name))
                     {
                         if (audioLogicDebug)
                         {
                             Debug.LogWarning("Playlist with name " + name + " already exists. Overwriting!");
                         }
-                        playlistDictionary[name] = dangerPl;
+                        playlistDictionary[name] = newPlaylist;
                     }
                     else
                     {
-                        playlistDictionary.Add(name, dangerPl);
+                        playlistDictionary.Add(name, newPlaylist);
                     }
-                    return dangerPl;
+                    return newPlaylist;
                 }
             }
             if (audioLogicDebug)
@@ -1530,21 +1530,21 @@ public partial class AudioLogic : IZSingleton<AudioLogic>
                         Debug.LogWarning(playlistString[i] + " doesn't exists in the clips library, removed from playlist " + name);
                     }
                 }
-                AudioPlaylist dangerPl = new AudioPlaylist(name, pl);
+                AudioPlaylist newPlaylist = new AudioPlaylist(name, pl);
                 if (playlistDictionary.ContainsKey(name))
                 {
                     if (audioLogicDebug)
                     {
                         Debug.LogWarning("Playlist with name " + name + " already exists. Overwriting!");
                     }
-                    playlistDictionary[name] = dangerPl;
+                    playlistDictionary[name] = newPlaylist;
                 }
                 else
                 {
-                    playlistDictionary.Add(name, dangerPl);
+                    playlistDictionary.Add(name, newPlaylist);
                 }
 
-                return dangerPl;
+                return newPlaylist;
             }
             if (audioLogicDebug)
             {

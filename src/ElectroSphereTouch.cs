@@ -22,7 +22,7 @@ public class ElectroSphereTouch : MonoBehaviour {
 
 	int intensityIndex;
 	GasEnum gas;
-	int isLigthning;
+	int playingBolts;
 
 	void Awake()
 	{
@@ -77,14 +77,14 @@ public class ElectroSphereTouch : MonoBehaviour {
 				if (touch.phase == TouchPhase.Canceled || touch.phase == TouchPhase.Ended) 
 				{
 					OnTouchUp (touch.fingerId);
-					electroLight.enabled = isLigthning > 0;
+					electroLight.enabled = playingBolts > 0;
 				}
 			}
 		}
 
-		// isLigthning counts the bolts that are playing. The light flickers between the start
-		// intensity and (1 + index) times it, so index 1 gives up to double.
-		if(isLigthning>0)electroLight.intensity = Random.Range(intensityStartLight,intensityStartLight*(1+intensityIndex));
+		// The light flickers between the start intensity and (1 + index) times it, so index 1
+		// gives up to double.
+		if(playingBolts>0)electroLight.intensity = Random.Range(intensityStartLight,intensityStartLight*(1+intensityIndex));
 
 
 	}
@@ -102,7 +102,7 @@ public class ElectroSphereTouch : MonoBehaviour {
 		map [fingerID].audio.Stop ();
 		map [fingerID].touchSprite.gameObject.SetActive (false);
 		electroLight.intensity = intensityStartLight;
-		isLigthning--;
+		playingBolts--;
 
 	}
 
@@ -112,7 +112,7 @@ public class ElectroSphereTouch : MonoBehaviour {
 		if(fingerID<map.Length)
 		{
 			if (point == Vector3.zero) {
-				if(map[fingerID].audio.isPlaying)isLigthning--;
+				if(map[fingerID].audio.isPlaying)playingBolts--;
 				point = sphere.transform.position;
 				map [fingerID].audio.Pause ();
 				map [fingerID].touchSprite.gameObject.SetActive (false);
@@ -123,7 +123,7 @@ public class ElectroSphereTouch : MonoBehaviour {
 				{
 					map [fingerID].audio.Play ();
 					map [fingerID].touchSprite.gameObject.SetActive (true);
-					isLigthning++;
+					playingBolts++;
 				}
 
 			map[fingerID].transform.position = point;

@@ -31,19 +31,18 @@ public class ResolutionSwitchController : MonoBehaviour {
 		}
 		else
 		{
-			// The cutoffs are compared against Screen.width.
-			int screenHeight = Screen.width;
+			int screenWidth = Screen.width;
 
 			// 480 or less gives SD, 481 to 1136 gives HD, and anything larger gives SHD.
-			if(screenHeight <= SDResolutionCutOff)
+			if(screenWidth <= SDResolutionCutOff)
 			{
 				ReplacementAtlas = Resources.Load("iScience_GUI/SD/"+SDAtlasName, typeof(UIAtlas)) as UIAtlas;
 			}
-			else if(screenHeight <= HDResolutionCutOff)
+			else if(screenWidth <= HDResolutionCutOff)
 			{
 				ReplacementAtlas = Resources.Load("iScience_GUI/HD/"+HDAtlasName, typeof(UIAtlas)) as UIAtlas;
 			}
-			else if(screenHeight <= SHDResolutionCutOff)
+			else if(screenWidth <= SHDResolutionCutOff)
 			{
 				ReplacementAtlas = Resources.Load("iScience_GUI/SHD/"+SHDAtlasName, typeof(UIAtlas)) as UIAtlas;
 			}

@@ -22,7 +22,7 @@ public class settingsBarController : MonoBehaviour
 	private WWW www;
 	private string filename;
 	private bool isRunning;
-	private TextAsset emailAssett;
+	private TextAsset emailAsset;
 	public string country;
 	
 	
@@ -40,31 +40,31 @@ public class settingsBarController : MonoBehaviour
 		{
 			// The text asset must exist at this path under a Resources folder, because
 			// Resources.Load returns null otherwise and reading .text then throws.
-			emailAssett = (TextAsset)Resources.Load ("KR/emailkr", typeof(TextAsset));// this loads the text file from the resources folder!
-			emailMessage = emailAssett.text;
+			emailAsset = (TextAsset)Resources.Load ("KR/emailkr", typeof(TextAsset));// this loads the text file from the resources folder!
+			emailMessage = emailAsset.text;
 		}
 		else if (Application.systemLanguage == SystemLanguage.Chinese && country == "CN")
 		{
-			emailAssett = (TextAsset)Resources.Load ("CN/emailcn", typeof(TextAsset));// this loads the text file from the resources folder!
-			emailMessage = emailAssett.text;
+			emailAsset = (TextAsset)Resources.Load ("CN/emailcn", typeof(TextAsset));// this loads the text file from the resources folder!
+			emailMessage = emailAsset.text;
 		}
 		
 		else if (Application.systemLanguage == SystemLanguage.Chinese && (country == "TW" || country == "HK"))
 		{
-			emailAssett = (TextAsset)Resources.Load ("TW/emailtw", typeof(TextAsset));// this loads the text file from the resources folder!
-			emailMessage = emailAssett.text;
+			emailAsset = (TextAsset)Resources.Load ("TW/emailtw", typeof(TextAsset));// this loads the text file from the resources folder!
+			emailMessage = emailAsset.text;
 		}
 		
 		else if (Application.systemLanguage == SystemLanguage.Thai)
 		{
-			emailAssett = (TextAsset)Resources.Load ("TH/emailth", typeof(TextAsset));// this loads the text file from the resources folder!
-			emailMessage = emailAssett.text;
+			emailAsset = (TextAsset)Resources.Load ("TH/emailth", typeof(TextAsset));// this loads the text file from the resources folder!
+			emailMessage = emailAsset.text;
 		}
 		
 		else if (Application.systemLanguage == SystemLanguage.Slovenian)
 		{
-			emailAssett = (TextAsset)Resources.Load ("SI/emailsi", typeof(TextAsset));// this loads the text file from the resources folder!
-			emailMessage = emailAssett.text;
+			emailAsset = (TextAsset)Resources.Load ("SI/emailsi", typeof(TextAsset));// this loads the text file from the resources folder!
+			emailMessage = emailAsset.text;
 		}
 		
 		else if (Application.systemLanguage == SystemLanguage.Spanish && country == "ES")
@@ -182,8 +182,6 @@ public class settingsBarController : MonoBehaviour
 	
 	IEnumerator OnDiskClicked()
 	{
-		string DocumentsPath = Application.persistentDataPath;
-		
 		yield return new WaitForSeconds(1);
 		
 		EtceteraAndroid.showProgressDialog(string.Empty,string.Empty);
