@@ -65,8 +65,6 @@ static class Program
 		}
 	}
 
-	static T Add<T>(GameObject go) where T : Component { return go.AddComponent<T>(); }
-
 	static void BuildAudioTest()
 	{
 		var go = new GameObject("AudioTest");
@@ -84,28 +82,28 @@ static class Program
 
 	static void BuildHeatLab()
 	{
-		var ice = Add<MeshMorpher>(new GameObject("IceCube"));
-		var flame = Add<ParticleSystem>(new GameObject("Flame"));
+		var ice = new GameObject("IceCube").AddComponent<MeshMorpher>();
+		var flame = new GameObject("Flame").AddComponent<ParticleSystem>();
 		var labels = new GameObject("Labels");
 		labels.SetActive(false);
 		var language = labels.AddComponent<AR01_LanguageController>();
-		language.explore = Add<UISprite>(new GameObject("Explore"));
-		language.split = Add<UISprite>(new GameObject("Split"));
-		language.hydrogen = Add<UISprite>(new GameObject("Hydrogen"));
-		language.lithium = Add<UISprite>(new GameObject("Lithium"));
-		language.carbon = Add<UISprite>(new GameObject("Carbon"));
-		language.oxygen = Add<UISprite>(new GameObject("Oxygen"));
-		language.caesium = Add<UISprite>(new GameObject("Caesium"));
+		language.explore = new GameObject("Explore").AddComponent<UISprite>();
+		language.split = new GameObject("Split").AddComponent<UISprite>();
+		language.hydrogen = new GameObject("Hydrogen").AddComponent<UISprite>();
+		language.lithium = new GameObject("Lithium").AddComponent<UISprite>();
+		language.carbon = new GameObject("Carbon").AddComponent<UISprite>();
+		language.oxygen = new GameObject("Oxygen").AddComponent<UISprite>();
+		language.caesium = new GameObject("Caesium").AddComponent<UISprite>();
 		labels.SetActive(true);
 
 		var go = new GameObject("AR01");
 		go.SetActive(false);
 		var lab = go.AddComponent<AR01mainController>();
-		lab.burner = Add<UIToggle>(new GameObject("Burner"));
-		lab.thermometer = Add<UISprite>(new GameObject("Thermometer"));
+		lab.burner = new GameObject("Burner").AddComponent<UIToggle>();
+		lab.thermometer = new GameObject("Thermometer").AddComponent<UISprite>();
 		lab.thermometer.fillAmount = 0f;
-		lab.moreButton = Add<UIButton>(new GameObject("More"));
-		lab.lessButton = Add<UIButton>(new GameObject("Less"));
+		lab.moreButton = new GameObject("More").AddComponent<UIButton>();
+		lab.lessButton = new GameObject("Less").AddComponent<UIButton>();
 		lab.flame = flame.gameObject;
 		lab.temperatureSwitch = new GameObject("TemperatureSwitch");
 		lab.iceCube = ice.gameObject;

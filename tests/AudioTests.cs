@@ -38,6 +38,8 @@ public class AudioTests : EngineTest, IDisposable
 
 	static AudioObj Obj(int id) { return Engine.Objects.Select(g => g.GetComponent<AudioObj>()).First(o => o != null && o.id == id); }
 
+	static int Players() { return Engine.Objects.Count(g => g.GetComponent<AudioObj>() != null); }
+
 	[Fact]
 	public void PlayByNameSoundsEndsAndIsControlled()
 	{
@@ -79,7 +81,7 @@ public class AudioTests : EngineTest, IDisposable
 		AudioObj player = Obj(AudioLogic.Play("FxClick", emitter, 0f, false));
 		Engine.Run(0.6f);
 		// One play for each player there is, so every free one, the follower too, is reused.
-		int players = Engine.Objects.Count(g => g.GetComponent<AudioObj>() != null);
+		int players = Players();
 		List<AudioObj> booms = Enumerable.Range(0, players).Select(_ => Obj(AudioLogic.Play("FxBoom", new Vector3(1, 1, 1), 0f, true))).ToList();
 		Engine.Frame();
 		Assert.Contains(player, booms);
@@ -176,7 +178,7 @@ public class AudioTests : EngineTest, IDisposable
 		Engine.Frame();
 		Assert.Equal(click + " FxClick", ends.Last());
 		ends.Clear();
-		int players = Engine.Objects.Count(g => g.GetComponent<AudioObj>() != null);
+		int players = Players();
 		for (int i = 0; i < players; i++) AudioLogic.Play("FxBoom", 0f, false);
 		Engine.Run(0.6f);
 		Assert.Equal(Enumerable.Repeat("FxBoom", players), ends.Select(e => e.Split(' ')[1]));
@@ -251,7 +253,7 @@ public class AudioTests : EngineTest, IDisposable
 		Engine.Frame(0.5f);
 		AudioLogic.Stop(player.id, 0.3f);
 		Engine.Run(0.1f);
-		int players = Engine.Objects.Count(g => g.GetComponent<AudioObj>() != null);
+		int players = Players();
 		for (int i = 0; i < players; i++) AudioLogic.Play("Music1", 0f, true);
 		Engine.Run(0.5f);
 		Assert.True(AudioLogic.IsPlaying(player.id));
